@@ -1,0 +1,7 @@
+namespace GameResources.Repository
+{
+    public interface IGameContentRepository<T>
+    {
+        T GetContentByKey(int key);
+    }
+}
