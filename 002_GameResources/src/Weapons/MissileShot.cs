@@ -37,7 +37,7 @@ namespace GameResources.Models.Weapons
         public WeaponModifier WeaponModifier { get; set; }
         public int Damage { get; private set; }
 
-        public MissileShot(GameState gameState, IGameContentManager gameContentManager, IBattleObject caster)
+        public MissileShot(GameState gameState, IGameContentManager gameContentManager, IBattleObject caster, DamageType damageType = DamageType.MajorExplosion)
         {
             this.gameContentManager = gameContentManager;
             this.gameState = gameState;
@@ -52,7 +52,7 @@ namespace GameResources.Models.Weapons
             Motion = new Motion();
             Position = new WorldPosition();
 
-            DamageType = DamageType.MajorExplosion;
+            DamageType = damageType;
             Damage = 100;
 
             WeaponModifier = new WeaponModifier();

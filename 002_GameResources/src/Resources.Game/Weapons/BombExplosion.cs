@@ -41,7 +41,7 @@ namespace GameResources.Models.Weapons
         public WeaponModifier WeaponModifier { get; set; }
         public int Damage { get; private set; }
 
-        public BombExplosion(GameState gameState, IGameContentManager gameContentManager, IBattleObject caster)
+        public BombExplosion(GameState gameState, IGameContentManager gameContentManager, IBattleObject caster, DamageType damageType = DamageType.StandardShot, int size = 64)
         {
             this.gameState = gameState;
             this.gameContentManager = gameContentManager;
@@ -56,7 +56,7 @@ namespace GameResources.Models.Weapons
 
             activeTexture = 0;
 
-            size = 64;
+            this.size = size;
 
             this.caster = caster;
             Damage = 33;
@@ -66,7 +66,7 @@ namespace GameResources.Models.Weapons
             Motion = new Motion();
             Position = new WorldPosition();
 
-            DamageType = DamageType.StandardShot;
+            DamageType = damageType;
 
             WeaponModifier = new WeaponModifier();
 

@@ -79,6 +79,8 @@ namespace GameResources.Models.World
         public void Update(GameState gameState, IGameContentManager gameContentManager, long ticks)
         {
             IsPlayerOn = gameState.Player.GetCurrentCollisionArea().Intersects(GetCurrentCollisionArea());
+
+            if (IsPlayerOn && gameState.Player.InputMap.Up) gameState.IsVictory = true;
         }
     }
 }

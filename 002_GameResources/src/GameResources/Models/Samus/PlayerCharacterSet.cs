@@ -1,5 +1,4 @@
 using GameResources.Repository;
-using GameResources.Ext;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;

@@ -1,9 +1,9 @@
+using GameResources.Logic.Game;
 using GameResources.Logic.Physics;
 using GameResources.Manager;
-using GameResources.Models.Audio;
+using GameResources.Models.Effects;
 using GameResources.Models.Game;
 using GameResources.Models.Physics;
-using GameResources.Models.Screens;
 using GameResources.Repository;
 
 using Microsoft.Xna.Framework;
@@ -18,6 +18,7 @@ namespace GameResources.Models.World
     {
         private readonly Texture2D backgroundTexture;
         private readonly SpriteFont font;
+        private bool isSaved;
 
         public WorldPosition Position { get; set; }
         public Motion Motion { get; set; }
@@ -59,6 +60,17 @@ namespace GameResources.Models.World
         public void Update(GameState gameState, IGameContentManager gameContentManager, long ticks)
         {
             IsPlayerOn = gameState.Player.GetCurrentCollisionArea().Intersects(GetCurrentCollisionArea());
+
+            if (!IsPlayerOn) isSaved = false;
+            else if (gameState.Player.InputMap.Up && !isSaved)
+            {
+                WorldPosition position = gameState.Player.Position.Copy();
+                position.PositionX = Position.PositionX + TileSet.DRAW_SIZE / 2;
+                position.PositionY = Position.PositionY + TileSet.DRAW_SIZE - 1;
+                new GameSaver().Save(gameState, position);
+                gameState.ActiveEffects.Add(new MessageEffect(gameContentManager, "Game saved", null));
+                isSaved = true;
+            }
         }
     }
 }

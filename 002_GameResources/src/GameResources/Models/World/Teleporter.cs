@@ -1,9 +1,7 @@
 using GameResources.Logic.Physics;
 using GameResources.Manager;
-using GameResources.Models.Audio;
 using GameResources.Models.Game;
 using GameResources.Models.Physics;
-using GameResources.Models.Screens;
 using GameResources.Repository;
 
 using Microsoft.Xna.Framework;
@@ -61,6 +59,12 @@ namespace GameResources.Models.World
         public void Update(GameState gameState, IGameContentManager gameContentManager, long ticks)
         {
             IsPlayerOn = gameState.Player.GetCurrentCollisionArea().Intersects(GetCurrentCollisionArea());
+
+            if (IsPlayerOn && gameState.Player.InputMap.Up)
+            {
+                gameState.Player.Position = Destination.Copy();
+                gameState.ActivateWorldMapCell();
+            }
         }
     }
 }

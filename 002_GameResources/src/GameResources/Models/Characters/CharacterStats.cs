@@ -1,0 +1,8 @@
+namespace GameResources.Models.Characters
+{
+    public class CharacterStats
+    {
+        public int Health { get; set; }
+        public int MaximumHealth { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace RawResources.Models
+{
+    public enum DamageType
+    {
+        MinorBeam,
+        MajorBeam,
+        MajorExplosion,
+        StandardShot,
+        Missile,
+        SuperMissile,
+        SuperBomb
+    }
+}

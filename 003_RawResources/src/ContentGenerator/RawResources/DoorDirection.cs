@@ -1,0 +1,8 @@
+namespace RawResources.Models
+{
+    public enum DoorDirection
+    {
+        Left,
+        Right
+    }
+}

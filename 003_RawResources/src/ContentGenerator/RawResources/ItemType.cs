@@ -1,0 +1,29 @@
+namespace RawResources.Models
+{
+    public enum ItemType
+    {
+        Bombs,
+        ChargeBeam,
+        EnergyTank,
+        IceBeam,
+        Missiles,
+        MorphBall,
+        PlasmaBeam,
+        Spazer,
+        SpringBall,
+        SuperBombs,
+        SuperJump,
+        SuperMissiles,
+        Varia,
+        WaveBeam,
+        Gravity,
+        SpaceJump,
+        ScrewAttack,
+        SpeedBoost,
+        PickupHealthLarge,
+        PickupHealthSmall,
+        PickupMissile,
+        PickupSuperMissile,
+        PickupSuperBomb
+    }
+}

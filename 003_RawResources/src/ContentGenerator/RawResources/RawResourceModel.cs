@@ -1,0 +1,22 @@
+using System.Text;
+
+namespace RawResources.Models
+{
+    // The file RawResource.cs already holds FileRawContentRepository, so this model lives here.
+    public class RawResource
+    {
+        public int Key { get; set; }
+        public string FilePath { get; set; }
+
+        public string ToCsvString()
+        {
+            StringBuilder result = new StringBuilder();
+
+            result.Append(Key);
+            result.Append(',');
+            result.Append(FilePath);
+
+            return result.ToString();
+        }
+    }
+}

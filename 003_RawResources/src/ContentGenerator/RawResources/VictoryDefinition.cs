@@ -1,0 +1,8 @@
+namespace RawResources.Models
+{
+    public class VictoryDefinition
+    {
+        public int X { get; set; }
+        public int Y { get; set; }
+    }
+}
