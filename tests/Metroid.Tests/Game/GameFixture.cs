@@ -35,7 +35,7 @@ namespace Metroid.Tests.Game
         public ScreenType ActiveScreen => (ScreenType)typeof(GameEngine).GetField("activeScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Engine);
 
         // Holds these keys down, as the player would, until the next call.
-        public void Hold(params Keys[] keys)
+        public static void Hold(params Keys[] keys)
         {
             typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new List<Keys>(keys) });
         }

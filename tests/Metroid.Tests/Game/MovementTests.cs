@@ -39,16 +39,16 @@ namespace Metroid.Tests.Game
             var player = game.Engine.GameState.Player;
             var startX = player.Position.PositionX;
 
-            game.Hold(Keys.Right);
+            GameFixture.Hold(Keys.Right);
             game.Frames(10);
             Assert.Equal(PlayerMotionState.State.Run_Right, player.MotionState.Current);
             Assert.True(player.Position.PositionX > startX);
 
-            game.Hold(Keys.X);
+            GameFixture.Hold(Keys.X);
             game.Frames(5);
             Assert.Equal(PlayerMotionState.State.Jump_Right, player.MotionState.Current);
             Assert.True(player.Position.PositionY < 480);
-            game.Hold();
+            GameFixture.Hold();
             game.Frames(40);
             Assert.Equal(480, player.Position.PositionY);
             Assert.Equal(PlayerMotionState.State.Stand_Right, player.MotionState.Current);

@@ -14,7 +14,7 @@ namespace Metroid.Tests.Game
         public ScreenTests(GameFixture game)
         {
             this.game = game;
-            game.Hold();
+            GameFixture.Hold();
             game.Engine.GameState = null;
             game.Engine.ChangeScreen(ScreenType.MainMenu);
             game.Frames(10);

@@ -20,7 +20,7 @@ namespace GameResources.Logic.Game
 
         public static string GetFilename(int slot)
         {
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Metroid", "slot-" + slot + ".json");
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Metroid", "slot-" + slot + ".json");
         }
     }
 }
