@@ -23,7 +23,9 @@ namespace Metroid.Tests.Game
         {
             // Save slots go to a folder of this test run, not the user's.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "metroid-tests-" + Guid.NewGuid()));
+            // One update a frame, however slow the machine: key presses last as many updates as frames.
             Engine = new GameEngine();
+            Engine.MaxElapsedTime = Engine.TargetElapsedTime;
             Engine.RunOneFrame();
         }
 

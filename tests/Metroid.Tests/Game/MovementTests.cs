@@ -71,7 +71,7 @@ namespace Metroid.Tests.Game
         [Fact]
         public void AJumpStopsUnderACeilingAndFallsBackToLandOnTheFloor()
         {
-            // The corridor's ledge above x 1216..1536 has its underside at y 320.
+            // The corridor's ledge above x 1248..1568 has its underside at y 320.
             var gameState = At(1, 0, 1300, 480);
             gameState.Player.Inventory.HasSuperJump = true;
             GameFixture.Run(gameState, 2);

@@ -158,7 +158,7 @@ namespace Metroid.Tests.Game
         [Fact]
         public void UpOnTheTeleporterMovesThePlayerToItsDestination()
         {
-            var gameState = At(4, 2, 26);
+            var gameState = At(3, 2, 23);
             GameFixture.Run(gameState, 1, new InputMap { Up = true });
 
             Assert.Equal((0, 0), (gameState.GetActiveWorldMapCell().WorldMapX, gameState.GetActiveWorldMapCell().WorldMapY));
