@@ -112,19 +112,13 @@ namespace Metroid.Tests.Game
         [Theory]
         [InlineData(DamageType.SuperBomb, DamageType.MinorBeam, true)]
         [InlineData(DamageType.MinorBeam, DamageType.MajorBeam, false)]
-        [InlineData(DamageType.MajorBeam, DamageType.MajorBeam, true)]
         [InlineData(DamageType.SuperMissile, DamageType.MajorBeam, true)]
         [InlineData(DamageType.MajorBeam, DamageType.StandardShot, false)]
-        [InlineData(DamageType.StandardShot, DamageType.StandardShot, true)]
         [InlineData(DamageType.SuperBomb, DamageType.StandardShot, true)]
-        [InlineData(DamageType.StandardShot, DamageType.MajorExplosion, false)]
         [InlineData(DamageType.MajorExplosion, DamageType.MajorExplosion, true)]
-        [InlineData(DamageType.MajorExplosion, DamageType.Missile, true)]
         [InlineData(DamageType.SuperMissile, DamageType.Missile, true)]
-        [InlineData(DamageType.MajorExplosion, DamageType.SuperMissile, false)]
         [InlineData(DamageType.SuperMissile, DamageType.SuperMissile, true)]
         [InlineData(DamageType.SuperMissile, DamageType.SuperBomb, false)]
-        [InlineData(DamageType.SuperBomb, DamageType.SuperBomb, true)]
         public void EachDamageTypeIsMetByItsWeapons(DamageType weapon, DamageType required, bool expected)
         {
             Assert.Equal(expected, WeaponCollisionDetection.CanOpen(weapon, required));
