@@ -148,7 +148,6 @@ namespace Metroid.Tests.Game
             Assert.Same(gameState.GetActiveWorldMapCell().Song, game.Engine.BackgroundMusic);
 
             gameState.ActivateWorldMapCell();
-            GameFixture.Run(gameState, 1);
             Assert.DoesNotContain(gameState.ActiveEnemies, x => x.IsBoss);
         }
 

@@ -1,4 +1,5 @@
 using GameResources.Logic.Game;
+using GameResources.Models.Samus;
 using Microsoft.Xna.Framework.Input;
 using RawResources.Models;
 using UserInterface.Screen;
@@ -71,10 +72,21 @@ namespace Metroid.Tests.Game
         public void EscapeOpensTheGameMenuWhichGoesBackToTheGameOrToTheMainMenu()
         {
             StartNewGameInSlotOne();
+            var player = game.Engine.GameState.Player;
+            player.Inventory.Missiles = player.Inventory.MissilesMax = 5;
             game.Press(Keys.Escape, 20);
             Assert.Equal(ScreenType.GameMenu, game.ActiveScreen);
             game.Press(Keys.A, 20);
             Assert.Equal(ScreenType.Game, game.ActiveScreen);
+            // A key held over from the menu is not a new press in the game.
+            Assert.Equal(PlayerInventory.Weapons.Beam, player.Inventory.SelectedWeapon);
+
+            game.Press(Keys.Escape, 20);
+            GameFixture.Hold(Keys.X);
+            game.Frames(40);
+            Assert.Equal(ScreenType.Game, game.ActiveScreen);
+            Assert.True(player.Motion.IsOnGround);
+            GameFixture.Hold();
 
             game.Press(Keys.Escape, 20);
             game.Press(Keys.Down);

@@ -32,6 +32,7 @@ namespace UserInterface.Screen
         public void ActivateScreen()
         {
             gameViewer.GameState = screenController.GameState;
+            screenController.GameState?.Player.IgnoreHeldKeys(screenController.GetInputMap());
         }
 
         public void Draw(SpriteBatch spriteBatch)

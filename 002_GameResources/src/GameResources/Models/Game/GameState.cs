@@ -92,6 +92,7 @@ namespace GameResources.Models.Game
             foreach (var placement in activeWorldMapCell.EnemyPlacements)
             {
                 var enemy = gameContentManager.EnemyRepository.GetContentByKey(placement.EnemyKey);
+                if (VariableState.GetVariable(enemy.OnlyShowIfVariableIsFalse)) continue;
                 enemy.Position.PositionX = placement.X * TileSet.DRAW_SIZE + TileSet.DRAW_SIZE / 2;
                 enemy.Position.PositionY = (placement.Y + 1) * TileSet.DRAW_SIZE;
                 ActiveEnemies.Add(enemy);

@@ -88,6 +88,12 @@ namespace GameResources.Models.Samus {
             this.lastInputMap = this.InputMap;
         }
 
+        // Keys still held when the game screen takes over are not new presses.
+        public void IgnoreHeldKeys(InputMap inputMap) {
+            this.InputMap = inputMap;
+            this.lastInputMap = inputMap;
+        }
+
         private void UpdateMotion(GameState gameState, IGameContentManager gameContentManager, WorldMapCell worldMapCell, bool isSlowed, long ticks) {
             InputMap input = this.InputMap;
             bool isFacingLeft = input.Left || (!input.Right && this.MotionState.IsFacingLeft());
