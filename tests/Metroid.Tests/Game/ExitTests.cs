@@ -17,7 +17,10 @@ namespace Metroid.Tests.Game
         public void TheExitButtonClosesTheGame()
         {
             // The program itself in its own window, and a player pressing Down three times and X.
-            using var process = Process.Start(new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "Metroid")) { WorkingDirectory = AppContext.BaseDirectory });
+            // Save slots go to a folder of its own, so the menu is the same on every machine and the user's games are not touched.
+            var startInfo = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "Metroid")) { WorkingDirectory = AppContext.BaseDirectory };
+            startInfo.Environment["XDG_DATA_HOME"] = Path.Combine(Path.GetTempPath(), "metroid-exit-test-" + Guid.NewGuid());
+            using var process = Process.Start(startInfo);
             try
             {
                 Xdotool("search --sync --pid " + process.Id);
