@@ -69,7 +69,7 @@ namespace GameResources.Models.Weapons
                 (int)(Position.PositionX - dx),
                 (int)(Position.PositionY - dy));
 
-            var scale = size / texture.Width;
+            var scale = (float)size / texture.Width;
 
             var sourceRectangle = new Rectangle(0, 0, texture.Width, texture.Height);
 

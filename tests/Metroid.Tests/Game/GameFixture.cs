@@ -4,6 +4,8 @@ using System.IO;
 using System.Reflection;
 using GameResources.Factories;
 using GameResources.Models.Game;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using UserInterface.Screen;
 using Xunit;
@@ -53,6 +55,21 @@ namespace Metroid.Tests.Game
             Frames(3);
             Hold();
             Frames(frames);
+        }
+
+        // Draws with the game's sprite batch on a clear picture of the game's size; returns its pixels.
+        public Color[] Render(Action<SpriteBatch> draw)
+        {
+            using var target = new RenderTarget2D(Engine.GraphicsDevice, 1024, 576);
+            Engine.GraphicsDevice.SetRenderTarget(target);
+            Engine.GraphicsDevice.Clear(Color.Transparent);
+            Engine.SpriteBatch.Begin();
+            draw(Engine.SpriteBatch);
+            Engine.SpriteBatch.End();
+            Engine.GraphicsDevice.SetRenderTarget(null);
+            var pixels = new Color[1024 * 576];
+            target.GetData(pixels);
+            return pixels;
         }
 
         public GameState NewGame()

@@ -1,7 +1,9 @@
 using GameResources.Logic.Game;
 using GameResources.Models.Samus;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using RawResources.Models;
+using UserInterface.Control;
 using UserInterface.Screen;
 using Xunit;
 
@@ -93,6 +95,17 @@ namespace Metroid.Tests.Game
             game.Press(Keys.X);
             Assert.Equal(ScreenType.MainMenu, game.ActiveScreen);
             Assert.Null(game.Engine.GameState);
+        }
+
+        [Fact]
+        public void ALabelCentresTextSetAfterItsPlaceAsTheGameMenusInventory()
+        {
+            var font = game.Engine.GameContentManager.FontRepository.GetContentByName("fonts\\Normal");
+            var placedFirst = new Label { Font = font, Location = new Rectangle(10, 120, 600, 400) };
+            placedFirst.Text = "Weapons:";
+            var textFirst = new Label { Font = font, Text = "Weapons:", Location = new Rectangle(10, 120, 600, 400) };
+
+            Assert.Equal(game.Render(textFirst.Draw), game.Render(placedFirst.Draw));
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using GameResources.Models.Samus;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
+using UserInterface.Control;
 using UserInterface.Screen;
 using Xunit;
 
@@ -42,6 +44,20 @@ namespace Metroid.Tests.Game
             var player = game.Engine.GameState.Player;
             Assert.True(player.Motion.IsOnGround);
             Assert.True(game.Engine.GameState.MapHistory.HasVisitedCell(game.Engine.GameState.GetActiveWorldMapCell()));
+        }
+
+        [Fact]
+        public void TheHudDrawsSixEnergyTanksARow()
+        {
+            var player = game.NewGame().Player;
+            player.CharacterStats.MaximumHealth = player.CharacterStats.Health = 1399;
+            var contentManager = game.Engine.GameContentManager;
+            var hud = new PlayerHud(contentManager.TextureRepository, contentManager.FontRepository) { Location = new Rectangle(10, 10, 1, 1), Player = player };
+            var pixels = game.Render(hud.Draw);
+
+            // The middle of the tank at a column and row (16 px, 4 px apart): 13 tanks fill two rows and one on the third.
+            byte Tank(int column, int row) => pixels[(10 + 4 + (row - 1) * 20 + 8) * 1024 + 10 + 4 + (column - 1) * 20 + 8].A;
+            Assert.Equal((0, 255), (Tank(7, 2), Tank(1, 3)));
         }
     }
 }

@@ -58,6 +58,21 @@ namespace Metroid.Tests.Game
         }
 
         [Fact]
+        public void AChargedShotIsDrawnLarger()
+        {
+            var gameState = Standing();
+            int DrawnWidth(bool charged)
+            {
+                var shot = new BasicShot(gameState, game.Engine.GameContentManager, gameState.Player, new WeaponModifier { IsPlasma = true, IsCharged = charged });
+                shot.Position.PositionX = shot.Position.PositionY = 100;
+                var pixels = game.Render(spriteBatch => shot.Draw(spriteBatch, 0, 0));
+                return Enumerable.Range(0, 1024).Count(x => pixels[100 * 1024 + x].A > 127);
+            }
+
+            Assert.Equal((16, 24), (DrawnWidth(false), DrawnWidth(true)));
+        }
+
+        [Fact]
         public void FoundBeamsChangeTheShot()
         {
             var gameState = Standing();

@@ -117,7 +117,7 @@ namespace GameResources.Models.Weapons
                 (int)(Position.PositionX - dx + waveDeltaX),
                 (int)(Position.PositionY - dy + waveDeltaY));
 
-            var scale = size / currentTexture.Height;
+            var scale = (float)size / currentTexture.Height;
 
             var sourceRectangle = new Rectangle(0, 0, currentTexture.Width, currentTexture.Height);
 

@@ -85,7 +85,6 @@ namespace GameResources.Models.World
 				if(check)
                 {
 					this.IsExpired = true;
-					DropPickups(gameState, gameContentManager);
 					return;
                 }
             }
@@ -246,7 +245,7 @@ namespace GameResources.Models.World
 			soundEffectInstance.Volume = .5f;
 			soundEffectInstance.Play();
 
-			if(this.CharacterStats.Health < 0)
+			if(this.CharacterStats.Health <= 0)
             {
 				SmallEnemyDeathEffect effect = new SmallEnemyDeathEffect(
 					gameContentManager.TextureRepository,

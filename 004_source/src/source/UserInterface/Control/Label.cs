@@ -32,6 +32,9 @@ namespace UserInterface.Control
                 {
                     textToDraw = TextHelper.GetCroppedText(value, Font, Location.Width);
                 }
+
+                textLocation = GetBestTextLocation();
+                textLocationVector = new Vector2(textLocation.X, textLocation.Y);
             }
         }
 

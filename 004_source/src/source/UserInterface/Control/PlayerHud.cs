@@ -56,7 +56,7 @@ namespace UserInterface.Control
             font = this.fontRepository.GetContentByName("fonts\\Normal");
 
             leftOverHealth = 0;
-            leftOverHealthString = "";
+            leftOverHealthString = "0";
         }
 
         public void Update(long ticks)
@@ -110,7 +110,7 @@ namespace UserInterface.Control
                     draw = healthEmpty;
                 }
 
-                if (i != 0 && i % (tilesWide + 1) == 0)
+                if (i != 1 && (i - 1) % tilesWide == 0)
                 {
                     sheetPos = 1;
                     sheetPosY += 1;
