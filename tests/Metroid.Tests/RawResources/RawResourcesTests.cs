@@ -3,6 +3,7 @@ using RawResources.Models;
 using RawResources.Repository;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -51,6 +52,7 @@ namespace Metroid.Tests.RawResources
         {
             AssertRoundTrip("Key,FilePath\n0,textures\\tiles\\tileset\n1,textures\\enemies\\zoomer\n",
                 file => new FileRawContentRepository(file), r => r.ToCsvString(), 0, new RawResource() { FilePath = "songs\\brinstar" });
+            Assert.Equal("Key,FilePath", File.ReadLines(directory + "out.csv").First());
         }
 
         [Fact]
@@ -74,18 +76,27 @@ namespace Metroid.Tests.RawResources
         {
             AssertRoundTrip(DestructableBlockDefinition.GetCsvTitle() + "\n0,Bomb Block,3,4,MajorExplosion,,\n1,Missile Block,5,6,Missile,bossDead,blockGone\n",
                 file => new FileDestructableBlockRepository(file), b => b.ToCsvString(), 0,
-                new DestructableBlockDefinition() { Name = "Super Bomb Block", TileSetKey = 7, DamageType = DamageType.SuperBomb });
+                new DestructableBlockDefinition() { Name = "Super Bomb Block, large", TileSetKey = 7, DamageType = DamageType.SuperBomb, OnlyShowIfVariableIsFalse = "\"a,b\"" });
         }
 
         [Fact]
         public void EnemyRepositoryRoundTrips()
         {
-            // Whole-number doubles keep the test independent of the current culture.
-            AssertRoundTrip(EnemyDefinition.GetCsvTitle()
-                    + "\n0,Zoomer,1,2,CounterClockWiseCrawling,True,10,5,,,True,True,False,False,False,False,,0,1"
-                    + "\n1,Ridley,3,4,Flying,False,500,20,ridleyDead,ridleyDead,False,False,False,True,True,True,0,2,1\n",
-                file => new FileEnemyRepository(file), e => e.ToCsvString(), 0,
-                new EnemyDefinition() { Name = "Rio", MotionType = EnemyMotionType.Seeker, Health = 30, CanShoot = true, EnemyKeyForShooting = 1, ShootSpeed = 3 });
+            // The file keeps a decimal point whatever the current culture's separator.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                AssertRoundTrip(EnemyDefinition.GetCsvTitle()
+                        + "\n0,Zoomer,1,2,CounterClockWiseCrawling,True,10,5,,,True,True,False,False,False,False,,0,0.5"
+                        + "\n1,Ridley,3,4,Flying,False,500,20,ridleyDead,ridleyDead,False,False,False,True,True,True,0,2,1\n",
+                    file => new FileEnemyRepository(file), e => e.ToCsvString(), 0,
+                    new EnemyDefinition() { Name = "Rio, red", MotionType = EnemyMotionType.Seeker, Health = 30, CanShoot = true, EnemyKeyForShooting = 1, ShootSpeed = 2.5 });
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -94,7 +105,7 @@ namespace Metroid.Tests.RawResources
             File.WriteAllText(directory + "worldmap-0.csv", "");
             File.WriteAllText(directory + "worldmap-1.csv", "");
             AssertRoundTrip(WorldMapDefinition.GetCsvTitle() + "\n0,Zebes,worldmap-0.csv\n1,Tourian,worldmap-1.csv\n",
-                file => new FileWorldMapRepository(file), w => w.ToCsvString(), 0, new WorldMapDefinition() { Name = "Norfair" });
+                file => new FileWorldMapRepository(file), w => w.ToCsvString(), 0, new WorldMapDefinition() { Name = "Norfair, lower" });
         }
 
         [Fact]

@@ -28,7 +28,7 @@ namespace RawResources.Models
 
             result.Append(Key);
             result.Append(',');
-            result.Append(Name);
+            result.Append(CsvLine.Escape(Name));
             result.Append(',');
             result.Append(TileSetKey);
             result.Append(',');
@@ -36,9 +36,9 @@ namespace RawResources.Models
             result.Append(',');
             result.Append(DamageType);
             result.Append(',');
-            result.Append(OnlyShowIfVariableIsFalse);
+            result.Append(CsvLine.Escape(OnlyShowIfVariableIsFalse));
             result.Append(',');
-            result.Append(SetVariableToTrueUponDestruction);
+            result.Append(CsvLine.Escape(SetVariableToTrueUponDestruction));
 
             return result.ToString();
         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 
 namespace RawResources.Models
@@ -36,7 +37,7 @@ namespace RawResources.Models
 
             result.Append(Key);
             result.Append(',');
-            result.Append(Name);
+            result.Append(CsvLine.Escape(Name));
             result.Append(',');
             result.Append(TextureKey1);
             result.Append(',');
@@ -50,9 +51,9 @@ namespace RawResources.Models
             result.Append(',');
             result.Append(Attack);
             result.Append(',');
-            result.Append(OnlyShowIfVariableIsFalse);
+            result.Append(CsvLine.Escape(OnlyShowIfVariableIsFalse));
             result.Append(',');
-            result.Append(SetVariableToTrueUponDeath);
+            result.Append(CsvLine.Escape(SetVariableToTrueUponDeath));
             result.Append(',');
             result.Append(IsBombable);
             result.Append(',');
@@ -69,9 +70,9 @@ namespace RawResources.Models
             // A null key is written as an empty column.
             result.Append(EnemyKeyForShooting);
             result.Append(',');
-            result.Append(ShootSpeed);
+            result.Append(ShootSpeed.ToString(CultureInfo.InvariantCulture));
             result.Append(',');
-            result.Append(ItemDropChance);
+            result.Append(ItemDropChance.ToString(CultureInfo.InvariantCulture));
 
             return result.ToString();
         }

@@ -1,6 +1,7 @@
 using RawResources.Models;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace RawResources.Repository
@@ -90,15 +91,21 @@ namespace RawResources.Repository
             // Read the title line.
             reader.ReadLine();
 
-            while ((line = reader.ReadLine()) != null)
+            try
             {
-                lineContents = line.Split(',');
-                if (!lineContents[0].Equals(""))
+                while ((line = reader.ReadLine()) != null)
                 {
-                    LoadContent(lineContents);
+                    lineContents = CsvLine.Split(line);
+                    if (!lineContents[0].Equals(""))
+                    {
+                        LoadContent(lineContents);
+                    }
                 }
             }
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
         }
 
         private void LoadContent(string[] lineContents)
@@ -124,8 +131,8 @@ namespace RawResources.Repository
                 content.EnemyKeyForShooting = int.Parse(lineContents[16]);
             else
                 content.EnemyKeyForShooting = null;
-            content.ShootSpeed = double.Parse(lineContents[17]);
-            content.ItemDropChance = double.Parse(lineContents[18]);
+            content.ShootSpeed = double.Parse(lineContents[17], CultureInfo.InvariantCulture);
+            content.ItemDropChance = double.Parse(lineContents[18], CultureInfo.InvariantCulture);
             contentsByKey.Add(content.Key, content);
             keys.Add(content.Key);
         }

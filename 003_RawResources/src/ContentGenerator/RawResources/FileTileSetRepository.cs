@@ -90,15 +90,21 @@ namespace RawResources.Repository
             // Read the title line.
             reader.ReadLine();
 
-            while ((line = reader.ReadLine()) != null)
+            try
             {
-                lineContents = line.Split(',');
-                if (!lineContents[0].Equals(""))
+                while ((line = reader.ReadLine()) != null)
                 {
-                    LoadContent(lineContents);
+                    lineContents = line.Split(',');
+                    if (!lineContents[0].Equals(""))
+                    {
+                        LoadContent(lineContents);
+                    }
                 }
             }
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
         }
 
         private void LoadContent(string[] lineContents)

@@ -96,15 +96,21 @@ namespace RawResources.Repository
             // Read the title line.
             reader.ReadLine();
 
-            while ((line = reader.ReadLine()) != null)
+            try
             {
-                lineContents = line.Split(',');
-                if (!lineContents[0].Equals(""))
+                while ((line = reader.ReadLine()) != null)
                 {
-                    LoadContent(path, lineContents);
+                    lineContents = CsvLine.Split(line);
+                    if (!lineContents[0].Equals(""))
+                    {
+                        LoadContent(path, lineContents);
+                    }
                 }
             }
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
         }
 
         private void LoadContent(string path, string[] lineContents)
@@ -159,7 +165,7 @@ namespace RawResources.Repository
             int? newImageTileTextureKey = null;
 
             Stream fileStream = File.OpenRead(path + worldMap.Filename);
-            StreamReader reader = new StreamReader(fileStream);
+            using StreamReader reader = new StreamReader(fileStream);
 
             // The cells are saved in a CSV block, then there will be special blocks after each cell 
             // We're going to load all of these below.

@@ -90,12 +90,18 @@ namespace RawResources.Repository
             // Read the title line.
             reader.ReadLine();
 
-            while ((line = reader.ReadLine()) != null)
+            try
             {
-                lineContents = line.Split(',');
-                LoadContent(lineContents);
+                while ((line = reader.ReadLine()) != null)
+                {
+                    lineContents = line.Split(',');
+                    LoadContent(lineContents);
+                }
             }
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
         }
 
         private void LoadContent(string[] lineContents)
@@ -115,7 +121,7 @@ namespace RawResources.Repository
         {
             StreamWriter writer = new StreamWriter(filename, false);
 
-            writer.WriteLine(TileSetDefinition.GetCsvTitle());
+            writer.WriteLine(RawResource.GetCsvTitle());
 
             foreach (int key in keys)
             {

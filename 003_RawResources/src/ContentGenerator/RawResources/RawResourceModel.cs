@@ -8,6 +8,11 @@ namespace RawResources.Models
         public int Key { get; set; }
         public string FilePath { get; set; }
 
+        public static string GetCsvTitle()
+        {
+            return "Key,FilePath";
+        }
+
         public string ToCsvString()
         {
             StringBuilder result = new StringBuilder();

@@ -37,7 +37,7 @@ namespace RawResources.Models
 
             result.Append(Key);
             result.Append(',');
-            result.Append(Name);
+            result.Append(CsvLine.Escape(Name));
             result.Append(',');
             result.Append(Filename);
 
