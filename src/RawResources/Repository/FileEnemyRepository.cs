@@ -27,8 +27,7 @@ namespace RawResources.Repository
         public IList<EnemyDefinition> GetListOfContent()
         {
             IList<EnemyDefinition> result = new List<EnemyDefinition>();
-            IList<int> keys = GetKeys();
-            foreach (int key in keys)
+            foreach (int key in GetKeys())
             {
                 result.Add(contentsByKey[key]);
             }
@@ -37,10 +36,10 @@ namespace RawResources.Repository
 
         public void AddContent(EnemyDefinition content)
         {
-            int maxKey = GetMaxKey() + 1;
-            content.Key = maxKey;
-            contentsByKey.Add(maxKey, content);
-            keys.Add(maxKey);
+            int newKey = GetMaxKey() + 1;
+            content.Key = newKey;
+            contentsByKey.Add(newKey, content);
+            keys.Add(newKey);
         }
 
         public void RemoveContent(int key)

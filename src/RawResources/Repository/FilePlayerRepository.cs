@@ -26,8 +26,7 @@ namespace RawResources.Repository
         public IList<PlayerDefinition> GetListOfContent()
         {
             IList<PlayerDefinition> result = new List<PlayerDefinition>();
-            IList<int> keys = GetKeys();
-            foreach (int key in keys)
+            foreach (int key in GetKeys())
             {
                 result.Add(contentsByKey[key]);
             }

@@ -26,8 +26,7 @@ namespace RawResources.Repository
         public IList<TileSetDefinition> GetListOfContent()
         {
             IList<TileSetDefinition> result = new List<TileSetDefinition>();
-            IList<int> keys = GetKeys();
-            foreach (int key in keys)
+            foreach (int key in GetKeys())
             {
                 result.Add(contentsByKey[key]);
             }
@@ -36,10 +35,10 @@ namespace RawResources.Repository
 
         public void AddContent(TileSetDefinition content)
         {
-            int maxKey = GetMaxKey() + 1;
-            content.Key = maxKey;
-            contentsByKey.Add(maxKey, content);
-            keys.Add(maxKey);
+            int newKey = GetMaxKey() + 1;
+            content.Key = newKey;
+            contentsByKey.Add(newKey, content);
+            keys.Add(newKey);
         }
 
         public void RemoveContent(int key)

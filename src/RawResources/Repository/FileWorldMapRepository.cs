@@ -27,8 +27,7 @@ namespace RawResources.Repository
         public IList<WorldMapDefinition> GetListOfContent()
         {
             IList<WorldMapDefinition> result = new List<WorldMapDefinition>();
-            IList<int> keys = GetKeys();
-            foreach (int key in keys)
+            foreach (int key in GetKeys())
             {
                 result.Add(contentsByKey[key]);
             }
@@ -37,11 +36,11 @@ namespace RawResources.Repository
 
         public void AddContent(WorldMapDefinition content)
         {
-            int maxKey = GetMaxKey() + 1;
-            content.Key = maxKey;
-            content.Filename = "worldmap-" + maxKey + ".csv";
-            contentsByKey.Add(maxKey, content);
-            keys.Add(maxKey);
+            int newKey = GetMaxKey() + 1;
+            content.Key = newKey;
+            content.Filename = "worldmap-" + newKey + ".csv";
+            contentsByKey.Add(newKey, content);
+            keys.Add(newKey);
         }
 
         public void RemoveContent(int key)
@@ -161,11 +160,10 @@ namespace RawResources.Repository
             int tileX = 0;
             int tileY = 0;
 
-            int? newTileTextureKey = null;
-            int? newImageTileTextureKey = null;
+            int? layer1Key = null;
+            int? layer2Key = null;
 
-            Stream fileStream = File.OpenRead(path + worldMap.Filename);
-            using StreamReader reader = new StreamReader(fileStream);
+            using StreamReader reader = new StreamReader(File.OpenRead(path + worldMap.Filename));
 
             // The cells are saved in a CSV block, then there will be special blocks after each cell 
             // We're going to load all of these below.
@@ -296,27 +294,27 @@ namespace RawResources.Repository
                         {
                             lineContents2 = lineContents1[i].Split('|');
                             if (!lineContents2[0].Equals(""))
-                                newTileTextureKey = int.Parse(lineContents2[0]);
+                                layer1Key = int.Parse(lineContents2[0]);
                             else
-                                newTileTextureKey = null;
+                                layer1Key = null;
                             if (!lineContents2[1].Equals(""))
-                                newImageTileTextureKey = int.Parse(lineContents2[1]);
+                                layer2Key = int.Parse(lineContents2[1]);
                             else
-                                newImageTileTextureKey = null;
+                                layer2Key = null;
                         }
                         // If we have no tile texture, both texture keys are null. 
                         else if (lineContents1[i].Equals(""))
                         {
-                            newTileTextureKey = null;
-                            newImageTileTextureKey = null;
+                            layer1Key = null;
+                            layer2Key = null;
                         }
                         // Else we use the standard background tile extra/tile set, and the image is null.
                         else
                         {
-                            newTileTextureKey = int.Parse(lineContents1[i]);
-                            newImageTileTextureKey = null;
+                            layer1Key = int.Parse(lineContents1[i]);
+                            layer2Key = null;
                         }
-                        cell.AddTile(tileX, tileY, newTileTextureKey, newImageTileTextureKey);
+                        cell.AddTile(tileX, tileY, layer1Key, layer2Key);
                         tileX++;
                     }
                     tileX = 0;

@@ -34,10 +34,10 @@ namespace RawResources.Repository
 
         public void AddContent(RawResource content)
         {
-            int maxKey = GetMaxKey() + 1;
-            content.Key = maxKey;
-            contentsByKey.Add(maxKey, content);
-            keys.Add(maxKey);
+            int newKey = GetMaxKey() + 1;
+            content.Key = newKey;
+            contentsByKey.Add(newKey, content);
+            keys.Add(newKey);
         }
 
         private int GetMaxKey()
@@ -53,8 +53,7 @@ namespace RawResources.Repository
         public IList<RawResource> GetListOfContent()
         {
             IList<RawResource> result = new List<RawResource>();
-            IList<int> keys = GetKeys();
-            foreach (int key in keys)
+            foreach (int key in GetKeys())
             {
                 result.Add(contentsByKey[key]);
             }
