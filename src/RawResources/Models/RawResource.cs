@@ -2,7 +2,6 @@ using System.Text;
 
 namespace RawResources.Models
 {
-    // The file RawResource.cs already holds FileRawContentRepository, so this model lives here.
     public class RawResource
     {
         public int Key { get; set; }
