@@ -180,7 +180,7 @@ namespace GameResources.Models.Weapons
                     IgnoreAllCollisions = true
                 };
                 
-                physicsEngine.IgnoreObjects.Add((IMoveableObject)caster);
+                physicsEngine.IgnoreObjects.Add(caster);
 
                 physicsEngine.Update();
 
@@ -214,13 +214,13 @@ namespace GameResources.Models.Weapons
 
         private void UpdateWave()
         {
-            var radians = creationTime / 10000000.0d;
+            var seconds = creationTime / 10000000.0d;
 
             if (Motion.VelocityX != 0)
-                waveDeltaY = (int)(Math.Sin(radians * 180) * 16);
+                waveDeltaY = (int)(Math.Sin(seconds * 180) * 16);
 
             if (Motion.VelocityY != 0)
-                waveDeltaX = (int)(Math.Sin(radians * 180) * 16);
+                waveDeltaX = (int)(Math.Sin(seconds * 180) * 16);
         }
 
         private bool HasCollidedWithMap(WorldMapCell worldMapCell)
@@ -237,13 +237,11 @@ namespace GameResources.Models.Weapons
 
         public Rectangle GetCollisionAreaAtPosition(long x, long y)
         {
-            var rect = new Rectangle(
+            return new Rectangle(
                 (int)(x - 1),
                 (int)(y - 1),
                 3,
                 3);
-
-            return rect;
         }
 
         private bool DetectCollisionWithDamagables()

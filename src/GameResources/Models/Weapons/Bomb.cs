@@ -116,13 +116,11 @@ namespace GameResources.Models.Weapons
 
         public Rectangle GetCollisionAreaAtPosition(long x, long y)
         {
-            var rect = new Rectangle(
+            return new Rectangle(
                 (int)(x - 1),
                 (int)(y - 1),
                 3,
                 3);
-
-            return rect;
         }
     }
 }

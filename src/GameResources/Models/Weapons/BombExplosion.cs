@@ -30,7 +30,7 @@ namespace GameResources.Models.Weapons
 
         private readonly IBattleObject caster;
 
-        private long lastAnimiationTime;
+        private long lastAnimationUpdate;
 
         private long creationTime;
 
@@ -70,7 +70,7 @@ namespace GameResources.Models.Weapons
 
             WeaponModifier = new WeaponModifier();
 
-            lastAnimiationTime = 0;
+            lastAnimationUpdate = 0;
             creationTime = 0;
         }
 
@@ -92,16 +92,16 @@ namespace GameResources.Models.Weapons
             }
 
             creationTime += ticks;
-            lastAnimiationTime += ticks;
+            lastAnimationUpdate += ticks;
 
-            if (lastAnimiationTime > 500000) //0.05 seconds
+            if (lastAnimationUpdate > 500000) //0.05 seconds
             {
                 activeTexture++;
 
                 if (activeTexture >= textures.Count) 
                     activeTexture = textures.Count -1;
 
-                lastAnimiationTime = 0;
+                lastAnimationUpdate = 0;
             }
 
             if (creationTime >= 2500000) //0.25 seconds

@@ -117,7 +117,7 @@ namespace GameResources.Models.Weapons
                     IgnoreAllCollisions = true 
                 };
 
-                physicsEngine.IgnoreObjects.Add((IMoveableObject)caster);
+                physicsEngine.IgnoreObjects.Add(caster);
 
                 physicsEngine.Update();
 
@@ -171,13 +171,11 @@ namespace GameResources.Models.Weapons
 
         public Rectangle GetCollisionAreaAtPosition(long x, long y)
         {
-            var rect = new Rectangle(
+            return new Rectangle(
                 (int)(x - 1),
                 (int)(y - 1),
                 3,
                 3);
-
-            return rect;
         }
 
         private bool DetectCollisionWithDamagables()

@@ -26,7 +26,7 @@ namespace GameResources.Models.World
             DoorDirection = definition.DoorDirection;
             IsExpired = false;
             Motion = new Motion();
-            Position = new WorldPosition { PositionX = (long)(definition.X * TileSet.DRAW_SIZE), PositionY = (long)(definition.Y * TileSet.DRAW_SIZE) };
+            Position = new WorldPosition { PositionX = definition.X * TileSet.DRAW_SIZE, PositionY = definition.Y * TileSet.DRAW_SIZE };
             texture = gameContentManager.TextureRepository.GetContentByName("textures\\doors\\" + DamageType.ToString().ToLower());
         }
 

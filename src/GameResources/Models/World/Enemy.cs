@@ -26,9 +26,9 @@ namespace GameResources.Models.World
 		private long lastMoveUpdate;
 		private long lastShoot;
 
-		private bool IsDamaged;
+		private bool isDamaged;
 		private long lastDamageUpdate;
-		private long freezeStart;
+		private long frozenTicks;
 
 		public int Key { get; set; }
 		public string Name { get; set; }
@@ -61,36 +61,35 @@ namespace GameResources.Models.World
 			Position = new WorldPosition();
 			CharacterStats = new CharacterStats();
 			IsExpired = false;
-			IsDamaged = false;
+			isDamaged = false;
 			IsFrozen = false;
 			IsExplosive = false;
 			lastAnimationUpdate = 0;
 			lastMoveUpdate = 0;
 			lastShoot = 0;
 			lastDamageUpdate = 0;
-			freezeStart = 0;
+			frozenTicks = 0;
 		}
 
 		public void Update(GameState gameState, IGameContentManager gameContentManager, long ticks)
 		{
 			lastAnimationUpdate += ticks;
 			lastMoveUpdate += ticks;
-			if (IsFrozen) freezeStart += ticks;
-			if (IsDamaged) lastDamageUpdate += ticks;
+			if (IsFrozen) frozenTicks += ticks;
+			if (isDamaged) lastDamageUpdate += ticks;
 			lastShoot += ticks;
 
 			if(!OnlyShowIfVariableIsFalse.Equals(""))
             {
-				bool check = gameState.VariableState.GetVariable(OnlyShowIfVariableIsFalse);
-				if(check)
+				if(gameState.VariableState.GetVariable(OnlyShowIfVariableIsFalse))
                 {
 					this.IsExpired = true;
 					return;
                 }
             }
 
-			if (IsDamaged && lastDamageUpdate >= 1000 * 1000 * 1) { IsDamaged = false; lastDamageUpdate = 0; }
-			if (IsFrozen && freezeStart >= 1000 * 1000 * 100) { IsFrozen = false; freezeStart = 0; }
+			if (isDamaged && lastDamageUpdate >= 1000 * 1000 * 1) { isDamaged = false; lastDamageUpdate = 0; }
+			if (IsFrozen && frozenTicks >= 1000 * 1000 * 100) { IsFrozen = false; frozenTicks = 0; }
 
 			if (!IsFrozen)
 			{
@@ -135,16 +134,16 @@ namespace GameResources.Models.World
 
 		public void Draw(SpriteBatch spriteBatch, long dx, long dy)
 		{
-			Texture2D activeTexture = this.Textures[this.activeTexture];
-			Rectangle o = new Rectangle((int)(Position.PositionX - dx - GetWidth() / 2), (int)(Position.PositionY - dy - GetHeight()), GetWidth(), GetHeight());
+			Texture2D currentTexture = this.Textures[this.activeTexture];
+			Rectangle destinationRectangle = new Rectangle((int)(Position.PositionX - dx - GetWidth() / 2), (int)(Position.PositionY - dy - GetHeight()), GetWidth(), GetHeight());
 			Color color = Color.White;
-			if(IsDamaged) color = Color.Red;
+			if(isDamaged) color = Color.Red;
 			else if(this.IsFrozen) color = new Color(64, 64, 255);
 
             if (Motion.VelocityX < 0)
-                spriteBatch.Draw(activeTexture, o, null, color, 0.0f, new Vector2(0, 0), SpriteEffects.FlipHorizontally, 0.0f);
+                spriteBatch.Draw(currentTexture, destinationRectangle, null, color, 0.0f, new Vector2(0, 0), SpriteEffects.FlipHorizontally, 0.0f);
             else
-                spriteBatch.Draw(activeTexture, o, color);
+                spriteBatch.Draw(currentTexture, destinationRectangle, color);
         }
 
 		private void Shoot(GameState gameState, IGameContentManager gameContentManager)
@@ -179,8 +178,7 @@ namespace GameResources.Models.World
 		{
 			int width = GetWidth();
 			int height = GetHeight();
-			Rectangle rectangle = new Rectangle((int)(x - width / 2), (int)(y - height), width, height);
-			return rectangle;
+			return new Rectangle((int)(x - width / 2), (int)(y - height), width, height);
 		}
 
 		public Rectangle GetCurrentCollisionArea()
@@ -230,14 +228,14 @@ namespace GameResources.Models.World
 			if(wasFrozen)
             {
 				this.IsFrozen = true;
-				freezeStart = 0;
+				frozenTicks = 0;
 				wasTakingDamage = false;
             }
 
 			if(wasTakingDamage)
             {
 				this.CharacterStats.Health -= damage;
-				this.IsDamaged = true;
+				this.isDamaged = true;
 				lastDamageUpdate = 0;
             }
 					

@@ -33,7 +33,7 @@ namespace GameResources.Models.World
             this.gameContentManager = gameContentManager;
             ItemType = definition.ItemType;
             Motion = new Motion();
-            Position = new WorldPosition { WorldMapKey = definition.WorldKey, WorldCellX = definition.CellX, WorldCellY = definition.CellY, PositionX = (long)(definition.X * TileSet.DRAW_SIZE), PositionY = (long)(definition.Y * TileSet.DRAW_SIZE) };
+            Position = new WorldPosition { WorldMapKey = definition.WorldKey, WorldCellX = definition.CellX, WorldCellY = definition.CellY, PositionX = definition.X * TileSet.DRAW_SIZE, PositionY = definition.Y * TileSet.DRAW_SIZE };
             activeTexture = 0;
             textures = new List<Texture2D>();
             lastAnimationUpdate = 0;
@@ -185,8 +185,8 @@ namespace GameResources.Models.World
 
         public void Draw(SpriteBatch spriteBatch, long dx, long dy)
         {
-            Rectangle o = new Rectangle((int)(Position.PositionX - dx), (int)(Position.PositionY - dy), size, size);
-            spriteBatch.Draw(textures[activeTexture], o, Color.White);
+            Rectangle destinationRectangle = new Rectangle((int)(Position.PositionX - dx), (int)(Position.PositionY - dy), size, size);
+            spriteBatch.Draw(textures[activeTexture], destinationRectangle, Color.White);
         }
 
         public void Update(GameState gameState, IGameContentManager gameContentManager, long ticks)

@@ -28,7 +28,7 @@ namespace GameResources.Models.World
         public Saver(SaverDefinition definition, IGameContentManager gameContentManager)
         {
             Motion = new Motion();
-            Position = new WorldPosition { PositionX = (long)(definition.X * TileSet.DRAW_SIZE), PositionY = (long)(definition.Y * TileSet.DRAW_SIZE) };
+            Position = new WorldPosition { PositionX = definition.X * TileSet.DRAW_SIZE, PositionY = definition.Y * TileSet.DRAW_SIZE };
             IsPlayerOn = false;
             backgroundTexture = gameContentManager.TextureRepository.GetContentByName("textures\\white");
             font = gameContentManager.FontRepository.GetContentByName("fonts\\Normal");

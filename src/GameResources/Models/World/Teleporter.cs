@@ -24,7 +24,7 @@ namespace GameResources.Models.World
         public Teleporter(TeleporterDefinition definition, IGameContentManager gameContentManager)
         {
             Motion = new Motion();
-            Position = new WorldPosition { PositionX = (long)(definition.X * TileSet.DRAW_SIZE), PositionY = (long)(definition.Y * TileSet.DRAW_SIZE) };
+            Position = new WorldPosition { PositionX = definition.X * TileSet.DRAW_SIZE, PositionY = definition.Y * TileSet.DRAW_SIZE };
             Destination = definition.Destination.Copy();
             Destination.PositionX *= TileSet.DRAW_SIZE;
             Destination.PositionY = Destination.PositionY * TileSet.DRAW_SIZE + (TileSet.DRAW_SIZE - 1);

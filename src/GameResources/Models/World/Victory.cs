@@ -26,8 +26,8 @@ namespace GameResources.Models.World
 
             Position = new WorldPosition
             {
-                PositionX = (long)(definition.X * TileSet.DRAW_SIZE),
-                PositionY = (long)(definition.Y * TileSet.DRAW_SIZE)
+                PositionX = definition.X * TileSet.DRAW_SIZE,
+                PositionY = definition.Y * TileSet.DRAW_SIZE
             };
 
             IsPlayerOn = false;
@@ -44,21 +44,21 @@ namespace GameResources.Models.World
             {
                 var message = "Press Up";
 
-                var dimension = (int)font.MeasureString(message).X;
+                var textWidth = (int)font.MeasureString(message).X;
 
                 var messageBackgroundRectangle = new Rectangle(
-                    (int)(Position.PositionX - dx - (dimension / 2) - 8),
+                    (int)(Position.PositionX - dx - (textWidth / 2) - 8),
                     (int)(Position.PositionY - dy - 96 - 8),
-                    dimension + 8 + 8,
+                    textWidth + 8 + 8,
                     36);
 
                 spriteBatch.Draw(backgroundTexture, messageBackgroundRectangle, Color.Black);
 
-                var messageBackgroundPosition = new Vector2(
-                    (int) (Position.PositionX - dx - (dimension / 2)),
+                var messagePosition = new Vector2(
+                    (int) (Position.PositionX - dx - (textWidth / 2)),
                     (int)(Position.PositionY - dy - 96));
 
-                spriteBatch.DrawString(font, message, messageBackgroundPosition, Color.White);
+                spriteBatch.DrawString(font, message, messagePosition, Color.White);
             }
         }
 

@@ -47,9 +47,7 @@ namespace GameResources.Models.World
 
             foreach (var xKey in xKeys)
             {
-                var xHash = Cells[xKey];
-                var yHash = xHash.Keys;
-                yKeys.Add(xKey, yHash);
+                yKeys.Add(xKey, Cells[xKey].Keys);
             }
         }
 
