@@ -130,7 +130,7 @@ namespace Metroid
             var inputMap = GetInputMap();
             if (inputMap.ScreenToggle)
             {
-                if (lastResolutionInputTicks > 10000000)
+                if (lastResolutionInputTicks > TimeSpan.TicksPerSecond)
                 {
                     Window.ClientSizeChanged -= Window_ClientSizeChanged;
 

@@ -16,8 +16,7 @@ namespace UserInterface.Control
 
         private IList<IControl> GetSelectable()
         {
-            var selectable = this.Where(x => x.IsSelectable).ToList();
-            return selectable;
+            return this.Where(x => x.IsSelectable).ToList();
         }
 
         public IControl GetSelected()
@@ -107,8 +106,7 @@ namespace UserInterface.Control
             } else
             {
                 var selected = selectedList[0];
-                int indexOfSelected = this.IndexOf(selected);
-                return indexOfSelected;
+                return this.IndexOf(selected);
             }
         }
     }

@@ -107,7 +107,7 @@ namespace UserInterface.Control
             camera.Resolution = Location;
             Rectangle drawBounds = camera.GetDrawBounds();
 
-            int cameraOffSetX = drawBounds.X;
+            int cameraOffsetX = drawBounds.X;
             int cameraOffsetY = drawBounds.Y;
 
             // draw the parallax background
@@ -125,7 +125,7 @@ namespace UserInterface.Control
                     //// draw the first layer
                     if (worldMapCell.TileSetsLayer1[x][y] != null)
                     {
-                        drawRect = new Rectangle((x * TileSet.DRAW_SIZE) - cameraOffSetX, (y * TileSet.DRAW_SIZE) - cameraOffsetY, TileSet.DRAW_SIZE, TileSet.DRAW_SIZE);
+                        drawRect = new Rectangle((x * TileSet.DRAW_SIZE) - cameraOffsetX, (y * TileSet.DRAW_SIZE) - cameraOffsetY, TileSet.DRAW_SIZE, TileSet.DRAW_SIZE);
                         spriteBatch.Draw(worldMapCell.TileSetsLayer1[x][y].GetActiveTexture(), drawRect, Color.White);
                     }
 
@@ -134,7 +134,7 @@ namespace UserInterface.Control
                     {
                         if (!worldMapCell.TileSetsLayer2[x][y].Passable)
                         {
-                            drawRect = new Rectangle((x * TileSet.DRAW_SIZE) - cameraOffSetX, (y * TileSet.DRAW_SIZE) - cameraOffsetY, TileSet.DRAW_SIZE, TileSet.DRAW_SIZE);
+                            drawRect = new Rectangle((x * TileSet.DRAW_SIZE) - cameraOffsetX, (y * TileSet.DRAW_SIZE) - cameraOffsetY, TileSet.DRAW_SIZE, TileSet.DRAW_SIZE);
                             spriteBatch.Draw(worldMapCell.TileSetsLayer2[x][y].GetActiveTexture(), drawRect, Color.White);
                         }
                     }
@@ -144,46 +144,46 @@ namespace UserInterface.Control
             // draw all items that can affect samus
             for (int i = 0; i < gameState.ActiveItems.Count; i++)
             {
-                gameState.ActiveItems[i].Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+                gameState.ActiveItems[i].Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
             }
 
             for (int i = 0; i < gameState.ActiveDestructableBlocks.Count; i++)
             {
-                gameState.ActiveDestructableBlocks[i].Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+                gameState.ActiveDestructableBlocks[i].Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
             }
 
             // draw samus
-            player.Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+            player.Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
 
             // draw any enemies
             for (int i = 0; i < gameState.ActiveEnemies.Count; i++)
             {
-                gameState.ActiveEnemies[i].Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+                gameState.ActiveEnemies[i].Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
             }
 
             for (int i = 0; i < gameState.ActiveTeleporters.Count; i++)
             {
-                gameState.ActiveTeleporters[i].Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+                gameState.ActiveTeleporters[i].Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
             }
 
             for (int i = 0; i < gameState.ActiveSavers.Count; i++)
             {
-                gameState.ActiveSavers[i].Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+                gameState.ActiveSavers[i].Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
             }
 
             for (int i = 0; i < gameState.ActiveVictories.Count; i++)
             {
-                gameState.ActiveVictories[i].Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+                gameState.ActiveVictories[i].Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
             }
 
             for (int i = 0; i < gameState.ActiveWeaponSprites.Count; i++)
             {
-                gameState.ActiveWeaponSprites[i].Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+                gameState.ActiveWeaponSprites[i].Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
             }
 
             for (int i = 0; i < gameState.ActiveDoors.Count; i++)
             {
-                gameState.ActiveDoors[i].Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+                gameState.ActiveDoors[i].Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
             }
 
             // redraw the passable tiles in front of samus
@@ -196,7 +196,7 @@ namespace UserInterface.Control
                     {
                         if (worldMapCell.TileSetsLayer2[x][y].Passable)
                         {
-                            drawRect = new Rectangle((x * TileSet.DRAW_SIZE) - cameraOffSetX, (y * TileSet.DRAW_SIZE) - cameraOffsetY, TileSet.DRAW_SIZE, TileSet.DRAW_SIZE);
+                            drawRect = new Rectangle((x * TileSet.DRAW_SIZE) - cameraOffsetX, (y * TileSet.DRAW_SIZE) - cameraOffsetY, TileSet.DRAW_SIZE, TileSet.DRAW_SIZE);
                             spriteBatch.Draw(worldMapCell.TileSetsLayer2[x][y].GetActiveTexture(), drawRect, Color.White);
                         }
                     }
@@ -206,21 +206,21 @@ namespace UserInterface.Control
             // draw animations
             for (int i = 0; i < gameState.ActiveEffects.Count; i++)
             {
-                gameState.ActiveEffects[i].Draw(spriteBatch, cameraOffSetX, cameraOffsetY);
+                gameState.ActiveEffects[i].Draw(spriteBatch, cameraOffsetX, cameraOffsetY);
             }
         }
 
         private void DrawRepeatableParallax(SpriteBatch spriteBatch, WorldMapCell worldMapCell, Player player, Rectangle drawBounds)
         {
-            Texture2D tempTexture = worldMapCell.ParallaxBackground;
+            Texture2D parallaxTexture = worldMapCell.ParallaxBackground;
 
             Rectangle backRect;
 
             int worldMapWidth = worldMapCell.GetMaxTileX() * TileSet.DRAW_SIZE;
             int worldMapHeight = worldMapCell.GetMaxTileY() * TileSet.DRAW_SIZE;
 
-            bool widthSame = worldMapWidth == tempTexture.Width;
-            bool heightSame = worldMapHeight == tempTexture.Height;
+            bool widthSame = worldMapWidth == parallaxTexture.Width;
+            bool heightSame = worldMapHeight == parallaxTexture.Height;
             int offsetX = -drawBounds.X;
             int offsetY = -drawBounds.Y;
 

@@ -67,8 +67,7 @@ namespace UserInterface.Control
 
             int playerSize = sectorSize / 2;
 
-            Rectangle backRect = new Rectangle(Location.X, Location.Y, Location.Width, Location.Height);
-            spriteBatch.Draw(background, backRect, backgroundMask);
+            spriteBatch.Draw(background, Location, backgroundMask);
 
             Player player = GameState.Player;
             int playerWorldX = (int)(player.Position.PositionX / (WorldMapCellDefinition.NUM_TILES_WIDE * TileSet.DRAW_SIZE));
@@ -83,7 +82,7 @@ namespace UserInterface.Control
             {
                 for (int j = wy - middle; j <= wy + middle; j++)
                 {
-                    WorldMapCell cell = GetPositionCoveredByCell(i, j);
+                    WorldMapCell cell = GetCellAtPosition(i, j);
 
                     if (cell != null)
                     {
@@ -123,8 +122,8 @@ namespace UserInterface.Control
                 }
             }
 
-            int tempy = cell.WorldMapHeight == 1 ? cell.WorldMapY : cell.WorldMapY + cell.WorldMapHeight - 1;
-            if (tempy == wy)
+            int bottomY = cell.WorldMapHeight == 1 ? cell.WorldMapY : cell.WorldMapY + cell.WorldMapHeight - 1;
+            if (bottomY == wy)
             {
                 for (int i = rect.X; i < rect.X + rect.Width; i++)
                 {
@@ -140,8 +139,8 @@ namespace UserInterface.Control
                 }
             }
 
-            int tempx = cell.WorldMapWidth == 1 ? cell.WorldMapX : cell.WorldMapX + cell.WorldMapWidth - 1;
-            if (tempx == wx)
+            int rightX = cell.WorldMapWidth == 1 ? cell.WorldMapX : cell.WorldMapX + cell.WorldMapWidth - 1;
+            if (rightX == wx)
             {
                 for (int i = rect.Y; i < rect.Y + rect.Height; i++)
                 {
@@ -150,7 +149,7 @@ namespace UserInterface.Control
             }
         }
 
-        private WorldMapCell GetPositionCoveredByCell(int wx, int wy)
+        private WorldMapCell GetCellAtPosition(int wx, int wy)
         {
             WorldMap map = GameState.GetActiveWorldMap();
 
@@ -159,8 +158,7 @@ namespace UserInterface.Control
                 return null;
             }
 
-            WorldMapCell cell = map.GetCellAtLocation(wx, wy);
-            return cell;
+            return map.GetCellAtLocation(wx, wy);
         }
 
         public void Press()

@@ -71,19 +71,19 @@ namespace UserInterface.Control
             }
 
             Rectangle healthLocation = DrawHealth(spriteBatch);
-            Rectangle weaponLocation = DrawWeapons(spriteBatch, healthLocation);
+            DrawWeapons(spriteBatch, healthLocation);
         }
 
         private Rectangle DrawHealth(SpriteBatch spriteBatch)
         {
             int maxHealth = Player.CharacterStats.MaximumHealth / 100;
             int health = Player.CharacterStats.Health / 100;
-            int tempHealth = Player.CharacterStats.Health - (health * 100);
+            int healthRemainder = Player.CharacterStats.Health - (health * 100);
 
-            if (tempHealth != leftOverHealth)
+            if (healthRemainder != leftOverHealth)
             {
-                leftOverHealth = tempHealth;
-                leftOverHealthString = tempHealth.ToString();
+                leftOverHealth = healthRemainder;
+                leftOverHealthString = healthRemainder.ToString();
             }
 
             Texture2D draw;
@@ -120,10 +120,10 @@ namespace UserInterface.Control
                     sheetPos += 1;
                 }
 
-                int tempx = Location.X + offsetX + ((sheetPos - 1) * (tileSize + offsetX));
-                int tempy = Location.Y + offsetX + ((sheetPosY - 1) * (tileSize + offsetX));
+                int tankX = Location.X + offsetX + ((sheetPos - 1) * (tileSize + offsetX));
+                int tankY = Location.Y + offsetX + ((sheetPosY - 1) * (tileSize + offsetX));
 
-                spriteBatch.Draw(draw, new Rectangle(tempx, tempy, tileSize, tileSize), Color.White);
+                spriteBatch.Draw(draw, new Rectangle(tankX, tankY, tileSize, tileSize), Color.White);
             }
 
             Vector2 leftOverHealthPosition = new Vector2(Location.X + offsetX + (tilesWide * (tileSize + offsetX)), Location.Y + offsetX + ((tilesHigh - 1) * (2 * offsetX)));

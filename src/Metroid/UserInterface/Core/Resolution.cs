@@ -74,7 +74,7 @@ namespace UserInterface.Core
 
         private float GetVirtualAspectRatio()
         {
-            return (float)GameWidth / (float)GameHeight;
+            return (float)GameWidth / GameHeight;
         }
 
         private void CreateGameViewPort()
@@ -89,7 +89,7 @@ namespace UserInterface.Core
                 width = (int)(height * targetAspectRatio + .5f);
             }
 
-            var resolution = new Viewport
+            var viewport = new Viewport
             {
                 X = (graphicsDeviceManager.PreferredBackBufferWidth / 2) - (width / 2),
                 Y = (graphicsDeviceManager.PreferredBackBufferHeight / 2) - (height / 2),
@@ -99,7 +99,7 @@ namespace UserInterface.Core
                 MaxDepth = 1
             };
 
-            graphicsDeviceManager.GraphicsDevice.Viewport = resolution;
+            graphicsDeviceManager.GraphicsDevice.Viewport = viewport;
         }
     }
 }

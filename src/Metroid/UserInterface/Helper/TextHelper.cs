@@ -21,18 +21,18 @@ namespace UserInterface.Helper
                 int singleWidth = rawWidth / raw.Length;
                 int bestCount = maxWidth / singleWidth;
 
-                var all = raw.Split(' ');
+                var words = raw.Split(' ');
                 text = "";
                 int currentCount = 0;
-                for(int i=0; i<all.Length; i++)
+                for(int i=0; i<words.Length; i++)
                 {
-                    if(currentCount + all[i].Length > bestCount)
+                    if(currentCount + words[i].Length > bestCount)
                     {
                         text += "\n";
                         currentCount = 0;
                     }
-                    text += all[i] + " ";
-                    currentCount += all[i].Length + 1;
+                    text += words[i] + " ";
+                    currentCount += words[i].Length + 1;
                 }
             }
 

@@ -98,12 +98,12 @@ namespace UserInterface.Screen
         {
             var gameContentManager = screenController.GameContentManager;
 
-            var gridLength = 16;
-            var gridPixels = 35;
-            var minimapLength = gridLength * gridPixels;
+            var cellPixels = 16;
+            var gridCells = 35;
+            var minimapLength = cellPixels * gridCells;
             miniMap = new MiniMap(gameContentManager.TextureRepository,
                 gameContentManager.FontRepository,
-                gridPixels,
+                gridCells,
                 new Color(50, 50, 50))
             {
                 Location = new Rectangle(Resolution.RESOLUTION_X - minimapLength - 10, 10, minimapLength, minimapLength),

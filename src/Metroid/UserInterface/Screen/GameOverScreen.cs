@@ -97,7 +97,7 @@ namespace UserInterface.Screen
 
             var buttonWidth = 220;
             var buttonHeight = 32;
-            var buttonOffsetX = -32;
+            var buttonY = -32;
             var buttonOffsetY = 48;
             var screenWidth = screenController.Resolution.GameWidth;
             var screenHeight = screenController.Resolution.GameHeight;
@@ -113,7 +113,7 @@ namespace UserInterface.Screen
             Controls.Add(new Button()
             {
                 Text = "Main Menu",
-                Location = new Rectangle((screenWidth - buttonWidth) / 2, buttonOffsetScreenY + buttonOffsetX + buttonOffsetY, buttonWidth, buttonHeight),
+                Location = new Rectangle((screenWidth - buttonWidth) / 2, buttonOffsetScreenY + buttonY + buttonOffsetY, buttonWidth, buttonHeight),
                 TextureNormal = gameContentManager.TextureRepository.GetContentByName("textures\\ui\\button"),
                 TextureSelected = gameContentManager.TextureRepository.GetContentByName("textures\\ui\\button-select"),
                 TexturePressed = gameContentManager.TextureRepository.GetContentByName("textures\\ui\\button-press"),

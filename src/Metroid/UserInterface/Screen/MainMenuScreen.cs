@@ -73,15 +73,15 @@ namespace UserInterface.Screen
 
         public void ActivateScreen()
         {
-            Song background_music = screenController.GameContentManager.SongRepository.GetContentByName("music\\theme");
+            Song backgroundMusic = screenController.GameContentManager.SongRepository.GetContentByName("music\\theme");
 
             if(MediaPlayer.State == MediaState.Playing)
             {
                 MediaPlayer.Stop();
             }
-            screenController.BackgroundMusic = background_music;
+            screenController.BackgroundMusic = backgroundMusic;
             MediaPlayer.IsRepeating = true;
-            MediaPlayer.Play(background_music);
+            MediaPlayer.Play(backgroundMusic);
 
             lastMovementInput = screenController.LastKeyboardInputTicks;
             lastActionInput = screenController.LastKeyboardInputTicks;

@@ -32,8 +32,7 @@ namespace UserInterface.Screen
                 control.Draw(spriteBatch);
             }
 
-            var text = storyString.Substring(0, character);
-            spriteBatch.DrawString(storyFont, text, new Vector2(40, 40), Color.White);
+            spriteBatch.DrawString(storyFont, storyString.Substring(0, character), new Vector2(40, 40), Color.White);
         }
 
         public void Update(long ticks)
@@ -87,15 +86,15 @@ namespace UserInterface.Screen
 
         public void ActivateScreen()
         {
-            Song background_music = screenController.GameContentManager.SongRepository.GetContentByName("music\\sm-victory");
+            Song backgroundMusic = screenController.GameContentManager.SongRepository.GetContentByName("music\\sm-victory");
 
             if(MediaPlayer.State == MediaState.Playing)
             {
                 MediaPlayer.Stop();
             }
-            screenController.BackgroundMusic = background_music;
+            screenController.BackgroundMusic = backgroundMusic;
             MediaPlayer.IsRepeating = true;
-            MediaPlayer.Play(background_music);
+            MediaPlayer.Play(backgroundMusic);
 
             lastMovementInput = screenController.LastKeyboardInputTicks;
             lastActionInput = screenController.LastKeyboardInputTicks;
